@@ -84,8 +84,7 @@ public class GameManager : MonoBehaviour {
 	bool optionsPageActive = false;		// Is the options page active currently?
 
 	/// <summary>
-	/// Appended to on each save and never cleared, so a second game over in the same scene saves a
-	/// list holding both rounds.
+	/// Cleared and filled again on each save, so it holds one score per difficulty.
 	/// </summary>
 	List<int> highScoresToSave = new List<int>();		// Temporary array of high-scores being
 
@@ -215,6 +214,7 @@ public class GameManager : MonoBehaviour {
 	/// Saves current high-scores.
 	/// </summary>
 	void Save () {
+		highScoresToSave.Clear ();
 		for (int i = 0; i < highscores.Length; i++) {
 
 			highScoresToSave.Add(highscores[i]);
