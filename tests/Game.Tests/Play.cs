@@ -30,7 +30,11 @@ static class Play {
 	/// Runs the commands and returns the screen after the last.
 	/// </summary>
 	public static string Do (params string[] commands) {
-		return commands.Select (Commands.Run).Last ();
+		string screen = null;
+		foreach (string command in commands) {
+			screen = Commands.Run (command);
+		}
+		return screen;
 	}
 
 	/// <summary>
