@@ -33,11 +33,7 @@ namespace UnityEngine {
 		}
 
 		public static void DontDestroyOnLoad (Object target) {
-			GameObject go = target as GameObject ?? ((Component)target).gameObject;
-			while (go.transform.parent != null) {
-				go = go.transform.parent.gameObject;
-			}
-			go.kept = true;
+			(target as GameObject ?? ((Component)target).gameObject).kept = true;
 		}
 
 		/// <summary>

@@ -100,11 +100,7 @@ namespace UnityEngine {
 	}
 
 	public static class Random {
-		static System.Random generator = new System.Random ();
-
-		public static void InitState (int seed) {
-			generator = new System.Random (seed);
-		}
+		static readonly System.Random generator = new System.Random ();
 
 		/// <summary>
 		/// Leaves out the maximum; returns min when the range is empty.
