@@ -104,10 +104,10 @@ public static class Commands {
 			lines.Add ("menu cube spinning, turned " + Pixels (cube.transform.eulerAngles));
 		}
 		foreach (Target cube in Object.FindObjectsOfType<Target> ()) {
-			lines.Add ("cube " + cube.name.Replace ("(Clone)", "") + " at " + Pixels (UnityEngine.Camera.main.WorldToScreenPoint (cube.transform.position)) + (cube.isDead ? " (dead)" : ""));
+			lines.Add ("cube " + cube.name.Replace ("(Clone)", "") + " at " + OnScreen (cube) + (cube.isDead ? " (dead)" : ""));
 		}
 		foreach (CubeSlide cube in Object.FindObjectsOfType<CubeSlide> ()) {
-			lines.Add ("cube " + cube.name + " at " + Pixels (UnityEngine.Camera.main.WorldToScreenPoint (cube.transform.position)) + (cube.isSelected ? " (selected)" : ""));
+			lines.Add ("cube " + cube.name + " at " + OnScreen (cube) + (cube.isSelected ? " (selected)" : ""));
 		}
 		foreach (GameManager game in Object.FindObjectsOfType<GameManager> ()) {
 			lines.Add ("health " + game.hp + ", shield " + game.shield + (game.paused ? ", paused" : "") + (game.gameOver ? ", game over" : ""));
@@ -125,6 +125,13 @@ public static class Commands {
 
 	static bool Shown (GameObject go) {
 		return !shownBy.TryGetValue (go.name, out string parameter) || go.GetComponent<Animator> ().GetBool (parameter);
+	}
+
+	/// <summary>
+	/// A world object's place in screen pixels.
+	/// </summary>
+	static string OnScreen (Component worldObject) {
+		return Pixels (UnityEngine.Camera.main.WorldToScreenPoint (worldObject.transform.position));
 	}
 
 	static string Pixels (Vector3 p) {

@@ -39,8 +39,8 @@ public static class Scenes {
 		Make ("SettingsManager", "SettingsManager").AddComponent<SettingsManager> ();
 		DifficultySetter difficulty = Make ("DifficultySetter").AddComponent<DifficultySetter> ();
 
+		LearnPageManager learn = Make ("LearnPageManager").AddComponent<LearnPageManager> ();
 		MenuManager menu = null;
-		LearnPageManager learn = null;
 		clickSound = () => menu.PlayClickSound ();
 		Transform canvas = Canvas ();
 		Animator title = Label ("Title", canvas, 0, 250, "Tape les cubes !").gameObject.AddComponent<Animator> ();
@@ -102,6 +102,7 @@ public static class Scenes {
 			slide.cubeDescription = kind.description;
 			slide.row = kind.row;
 			slide.targetTransform = learnTarget.transform;
+			slide.learnPageManager = learn;
 		}
 		Button ("LearnUIButton", "L'écran de jeu", canvas, 500, -300, "LearnPageElement", () => { menu.ActivateLearnUIPage (); learn.ChangeDefaultDescription (1); });
 
@@ -117,6 +118,7 @@ public static class Scenes {
 			LearnHUDElement hudElement = element.AddComponent<LearnHUDElement> ();
 			hudElement.hudDescription = part[2];
 			hudElement.targetTransform = hudTarget;
+			hudElement.learnPageManager = learn;
 		}
 		Button ("LearnCubesButton", "Les cubes", canvas, 500, -300, "Untagged", () => { menu.DeactivateLearnUIPage (); menu.ActivateLearnPage (); learn.ChangeDefaultDescription (0); });
 		Label ("Credits", canvas, 0, 0, "Crédits : jeu et graphismes, l'équipe du jeu ; musique, Sunlight et Space Strings", "Credits");
@@ -131,7 +133,6 @@ public static class Scenes {
 		Clip (menuCube, "ShowCube", true, 1, "ActivateStartButtons");
 		Clip (menuCube, "ShowCube", false, 1, "ActivatePage");
 
-		learn = Make ("LearnPageManager").AddComponent<LearnPageManager> ();
 		learn.learnPageDefaultDescription = "Touchez un cube pour savoir ce qu'il fait.";
 		learn.learnUIPageDefaultDescription = "Touchez une partie de l'écran de jeu pour savoir à quoi elle sert.";
 		learn.target = learnTarget;
@@ -139,12 +140,6 @@ public static class Scenes {
 		learn.numberOfRows = 2;
 		learn.spaceBetweenRows = 1.5f;
 		learn.slideSpeed = 0.1f;
-		foreach (CubeSlide slide in cubes.GetComponentsInChildren<CubeSlide> ()) {
-			slide.learnPageManager = learn;
-		}
-		foreach (LearnHUDElement element in canvas.gameObject.GetComponentsInChildren<LearnHUDElement> ()) {
-			element.learnPageManager = learn;
-		}
 	}
 
 	static void MainScene () {
@@ -254,18 +249,15 @@ public static class Scenes {
 		return UI ("Canvas", null, 640, 360, "HUD").transform;
 	}
 
-	static GameObject Make (string name, string tag = "Untagged", Transform parent = null, float x = 0, float y = 0) {
-		GameObject go = new GameObject (name) { tag = tag };
+	static GameObject Make (string name, string tag = "Untagged", Transform parent = null, float x = 0, float y = 0, params Type[] components) {
+		GameObject go = new GameObject (name, components) { tag = tag };
 		go.transform.SetParent (parent);
 		go.transform.localPosition = new Vector3 (x, y, 0);
 		return go;
 	}
 
 	static GameObject UI (string name, Transform parent, float x, float y, string tag = "Untagged") {
-		GameObject go = new GameObject (name, typeof (RectTransform)) { tag = tag };
-		go.transform.SetParent (parent);
-		go.transform.localPosition = new Vector3 (x, y, 0);
-		return go;
+		return Make (name, tag, parent, x, y, typeof (RectTransform));
 	}
 
 	static Text Label (string name, Transform parent, float x, float y, string text, string tag = "Untagged") {

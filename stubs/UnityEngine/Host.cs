@@ -25,7 +25,7 @@ namespace UnityEngine {
 		/// </summary>
 		public static void Start (string scene) {
 			levelToLoad = scene;
-			foreach (GameObject go in objects.ToList ()) {
+			foreach (GameObject go in objects) {
 				go.kept = false;
 			}
 			Time.time = 0;
@@ -62,7 +62,7 @@ namespace UnityEngine {
 		}
 
 		static List<MonoBehaviour> Running () {
-			return objects.Where (go => go.activeInHierarchy).SelectMany (go => go.components.OfType<MonoBehaviour> ()).Where (b => b.enabled && b.awoken).ToList ();
+			return Object.FindObjectsOfType<MonoBehaviour> ().Where (b => b.enabled && b.awoken).ToList ();
 		}
 
 		/// <summary>

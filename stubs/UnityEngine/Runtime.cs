@@ -115,7 +115,7 @@ namespace UnityEngine {
 		}
 
 		internal static List<Collider> Live () {
-			return Host.objects.Where (go => go.activeInHierarchy).SelectMany (go => go.components.OfType<Collider> ()).Where (c => c.enabled).ToList ();
+			return Object.FindObjectsOfType<Collider> ().Where (c => c.enabled).ToList ();
 		}
 
 		internal static bool Overlap (Collider a, Collider b) {
