@@ -19,7 +19,7 @@ namespace UnityEngine {
 	}
 
 	public static class Application {
-		static string dataPath = Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.ApplicationData), "unity3d", "DefaultCompany", "Game");
+		static string dataPath = Path.Combine (Environment.GetFolderPath (Environment.SpecialFolder.ApplicationData, Environment.SpecialFolderOption.DoNotVerify), "unity3d", "DefaultCompany", "Game");
 
 		/// <summary>
 		/// A folder that exists: the user's own by default; tests point it elsewhere.
