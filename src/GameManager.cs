@@ -244,6 +244,7 @@ public class GameManager : MonoBehaviour {
 	void CheckInput () {
 		// Two touches hit two targets; a third finger pauses instead.
 		if (Input.touches.Length > 0) {
+			touch = Input.touches[0];
 			switch (Input.touches.Length) {
 			case 0:
 				break;
@@ -273,9 +274,9 @@ public class GameManager : MonoBehaviour {
 				GamePaused ();
 			}
 	
-			// While there is no pause, the first touch is kept from earlier frames, so a
-			// three-finger frame still clicks where the previous first touch was.
-			if (paused != true) {
+			// While there is no pause or game over, the first touch of this frame clicks, so a
+			// three-finger frame that does not pause clicks where its first finger is.
+			if (paused != true && gameOver != true) {
 	
 				// If the touch is the left button.
 				ray = Camera.main.ScreenPointToRay (touch.position);

@@ -53,10 +53,10 @@ public static class SaveLoad {
         // HighScore
         case 0:
             if (File.Exists (Application.persistentDataPath + "/saveScore.pcs")) {
-                FileStream file = File.Open (Application.persistentDataPath + "/saveScore.pcs", FileMode.Open);
-                BinaryReader reader = new BinaryReader (file);
-                savedHighScoresList = ReadIntList (reader);
-                file.Close();
+                using (FileStream file = File.Open (Application.persistentDataPath + "/saveScore.pcs", FileMode.Open)) {
+                    BinaryReader reader = new BinaryReader (file);
+                    savedHighScoresList = ReadIntList (reader);
+                }
 
                 // The array copy is refreshed only on a successful read.
                 savedHighScores = savedHighScoresList.ToArray();
@@ -66,12 +66,12 @@ public static class SaveLoad {
         // Settings
         case 1:
             if (File.Exists (Application.persistentDataPath + "/settings.pcs")) {
-                FileStream file = File.Open (Application.persistentDataPath + "/settings.pcs", FileMode.Open);
-                BinaryReader reader = new BinaryReader (file);
-                savedSettingsList0 = ReadFloatList (reader);
-                savedSettingsList1 = ReadBoolList (reader);
-                savedSettingsSong = reader.ReadInt32();
-                file.Close();
+                using (FileStream file = File.Open (Application.persistentDataPath + "/settings.pcs", FileMode.Open)) {
+                    BinaryReader reader = new BinaryReader (file);
+                    savedSettingsList0 = ReadFloatList (reader);
+                    savedSettingsList1 = ReadBoolList (reader);
+                    savedSettingsSong = reader.ReadInt32();
+                }
 
                 savedSettings0 = savedSettingsList0.ToArray();
                 savedSettings1 = savedSettingsList1.ToArray();

@@ -244,14 +244,12 @@ public class SettingsManager : MonoBehaviour {
             sliderList.Add (sliders[i]);
         }
 
-        for (int i = 0; i < sliderList.Count; i++) {
+        for (int i = sliderList.Count - 1; i >= 0; i--) {
             if (sliderList[i].name == "HealthBar") {
-                // After RemoveAt, the next element shifts into index i, and the ShieldBar check
-                // below reads that element.
+                // Going from the end, RemoveAt shifts only elements already checked.
                 sliderList.RemoveAt(i);
             }
-
-            if (sliderList[i].name == "ShieldBar") {
+            else if (sliderList[i].name == "ShieldBar") {
                 sliderList.RemoveAt(i);
             }
         }

@@ -54,10 +54,10 @@ public class TargetSpawning : MonoBehaviour {
     }
 	
 	void Start () {
-		SpawnTargets ();
-		
 		spawnXMax = 8.5f;
 		spawnXMin = -spawnXMax;
+		
+		SpawnTargets ();
 		spawnTimer = Time.time;
 	}
 

@@ -54,6 +54,13 @@ public class OptionsTests {
 		Assert.Equal ((0.3f, 1), (SaveLoad.savedSettings0[0], SaveLoad.savedSettingsSong));
 		Play.Do ("click OptionsButton", "click RestoreDefaultsButton");
 		Assert.Equal ((0.5f, "Sunlight"), (music.volume, music.clip.name));
+
+		GameManager game = Play.Game;
+		game.shieldBarUI.SetActive (true);
+		game.healthBarUI.SetActive (true);
+		game.healthBarUI.transform.SetParent (game.HUD.transform);
+		SettingsManager.instance.SetReferences ();
+		Assert.Equal (new[] { "MusicVolume", "SoundVolume" }, SettingsManager.instance.sliders.Select (slider => slider.name));
 	}
 
 	[Fact]

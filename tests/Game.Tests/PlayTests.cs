@@ -182,8 +182,9 @@ public class PlayTests {
 		Play.Tap (Play.Spawn ("RegularCube", 0, 0));
 		game.hp = 10;
 		Play.Tap (Play.Spawn ("BadCube", 3, 0));
+		Play.Tap (Play.Spawn ("RegularCube", -3, 0));
 		string screen = Play.Do ("wait 2");
-		Assert.True (game.gameOver);
+		Assert.Equal ((true, 10), (game.gameOver, game.score));
 		Assert.Contains ("text HighscoreText: High-score: 10\ntext DifficultyText: Difficulté Actuelle : Facile\ntext GameOverText: Partie terminée\ntext NewRecord", screen);
 		Assert.Equal (new[] { "RestartButton", "MainMenuButton" }, Object.FindObjectsOfType<Button> ().Select (b => b.name));
 		float pitch = MusicManager.instance.GetComponent<AudioSource> ().pitch;
